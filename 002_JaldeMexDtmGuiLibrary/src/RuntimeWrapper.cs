@@ -613,11 +613,11 @@ namespace JaldeMex.DtmGuiLibrary
             
             switch (name)
             {
-                // "step" is never available; a NORMAL-level item marks an absent property rather
+                // "step" is never available; an NA-level item marks an absent property rather
                 // than a failure.
                 case "step": 
                     {
-                        error = new ErrorItem(ErrorItem.Level.NORMAL);
+                        error = new ErrorItem(ErrorItem.Level.NA);
                         break;
                     }
 
@@ -630,7 +630,7 @@ namespace JaldeMex.DtmGuiLibrary
                             {
                                 string strProperty = (string)ounitSaling;
                                 // An empty property string, or XML without a matching UnitScaling
-                                // entry, ends as a NORMAL-level item, not an error.
+                                // entry, ends as an NA-level item, not an error.
                                 if (strProperty.Length > 0)
                                 {
                                     XmlDocument stringToXml = new XmlDocument();
@@ -665,7 +665,7 @@ namespace JaldeMex.DtmGuiLibrary
                         }
                         if (tempPropertyValue == null)
                         {
-                            error = new ErrorItem(ErrorItem.Level.NORMAL);
+                            error = new ErrorItem(ErrorItem.Level.NA);
                         }
                         break;
                     }
@@ -707,11 +707,11 @@ namespace JaldeMex.DtmGuiLibrary
                                 // is reported as absent.
                                 if (minValue.Equals("0") && minValue.Equals(maxValue))
                                 {
-                                    error = new ErrorItem(ErrorItem.Level.NORMAL);
+                                    error = new ErrorItem(ErrorItem.Level.NA);
                                 }
                                 else if (minValue == "-1.79769313486232E+308" && maxValue == "1.79769313486232E+308")
                                 {
-                                    error = new ErrorItem(ErrorItem.Level.NORMAL);
+                                    error = new ErrorItem(ErrorItem.Level.NA);
                                 }
                                 else
                                 {
@@ -744,11 +744,11 @@ namespace JaldeMex.DtmGuiLibrary
                                 string maxValue = string.Format(GlobalData.DdxmlCulture, "{0}", omaxValue);
                                 if (maxValue.Equals("0") && maxValue.Equals(minValue))
                                 {
-                                    error = new ErrorItem(ErrorItem.Level.NORMAL);
+                                    error = new ErrorItem(ErrorItem.Level.NA);
                                 }
                                 else if (minValue == "-1.79769313486232E+308" && maxValue == "1.79769313486232E+308")
                                 {
-                                    error = new ErrorItem(ErrorItem.Level.NORMAL);
+                                    error = new ErrorItem(ErrorItem.Level.NA);
                                 }
                                 else
                                 {
@@ -1059,18 +1059,18 @@ namespace JaldeMex.DtmGuiLibrary
         {
             int buttons = 0;
             int icon = 0;
-            // Only an OK button is ever offered. Levels other than WARNING, ERROR and INFO get no
+            // Only an OK button is ever offered. Levels other than Warning, Error and Information get no
             // icon.
             buttons = (int)MessageBoxButtons.OK;
             switch (error.ErrorLevel)
             {
-                case ErrorItem.Level.WARNING:
+                case ErrorItem.Level.Warning:
                     icon = (int)MessageBoxIcon.Warning;
                     break;
-                case ErrorItem.Level.ERROR:
+                case ErrorItem.Level.Error:
                     icon = (int)MessageBoxIcon.Error;
                     break;
-                case ErrorItem.Level.INFO:
+                case ErrorItem.Level.Information:
                     icon = (int)MessageBoxIcon.Information;
                     break;
             }
