@@ -54,7 +54,7 @@ namespace Tests
 
         [Theory]
         [InlineData(0, -1, "noAccess", false)]
-        [InlineData(1, 3, "readWrite", false)]
+        [InlineData(1, 3, "noAccess", false)]
         [InlineData(1, 1, "read", false)]
         [InlineData(1, 2, "write", false)]
         [InlineData(1, 0, null, false)]

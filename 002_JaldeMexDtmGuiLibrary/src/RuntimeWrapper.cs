@@ -486,12 +486,12 @@ namespace JaldeMex.DtmGuiLibrary
                         if (oaccess != null)
                         {
                             tagPARAM_STATUS status = (tagPARAM_STATUS)Convert.ToInt32(oaccess);
-                            // Both inhibit bits set is reported as "readWrite"; the combined flag
-                            // must be tested first because it also contains each single bit. A
-                            // status with neither bit leaves access null without an error.
+                            // Both inhibit bits set give "noAccess"; the combined flag must be
+                            // tested first because it also contains each single bit. A status
+                            // with neither bit leaves access null without an error.
                             if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT)
                             {
-                                temp = "readWrite";
+                                temp = "noAccess";
                             }
                             else if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT)
                             {
