@@ -57,7 +57,7 @@ namespace Tests
         [InlineData(1, 3, "noAccess", false)]
         [InlineData(1, 1, "read", false)]
         [InlineData(1, 2, "write", false)]
-        [InlineData(1, 0, null, false)]
+        [InlineData(1, 0, "readWrite", false)]
         [InlineData(1, -1, null, true)]
         [InlineData(-1, -1, null, true)]
         public void GetAccess_FollowsAccessAndStatus(int access, int status, string expected, bool failed)
@@ -138,6 +138,9 @@ namespace Tests
             parameter.TypeInformation = "";
             parameter.CachedValue = "abc";
             RuntimeWrapper runtime = Runtime();
+            StandInParameter ratio = Add(8, "Ratio_Id");
+            ratio.TypeInformation = "";
+            ratio.CachedValue = 0.5;
             string datatype;
             Assert.True(runtime.GetParameterDatatype(1, out datatype));
             runtime.GetParameterHandleList();
@@ -148,6 +151,13 @@ namespace Tests
             runtime.SystemParameterForGuiEnabled = true;
             Assert.Null(runtime.GetParameterDatatype(7, out datatype));
             Assert.Equal("<TypeInformation><Simple name=\"Name_Id\" type=\"VT_BSTR\" iecType=\"WSTRING\" bitPosition=\"0\" bitLength=\"64\"/></TypeInformation>", datatype);
+            // A value with no simple type builds nothing and shows nothing; it is an error.
+            using (Modal modal = new Modal())
+            {
+                Assert.True(runtime.GetParameterDatatype(8, out datatype));
+                Assert.Empty(modal.Messages);
+            }
+            Assert.Null(datatype);
                     }
 
         [Theory]

@@ -29,6 +29,7 @@ namespace EvteDor
             mDSCreatePasswordDlg.confirmPasswordMaxLength = 10;
             mDSCreatePasswordDlg.isNumber = "[^1-9]";
             DialogResult returnStatus = mDSCreatePasswordDlg.ShowDialog();
+            mDSCreatePasswordDlg.Dispose();
             if (returnStatus.Equals(DialogResult.OK))
             {
                 password = mDSCreatePasswordDlg.NewPassword;
@@ -52,6 +53,7 @@ namespace EvteDor
             mDSChangePasswordDlg.confirmPasswordMaxLength = 10;
             mDSChangePasswordDlg.isNumber = "[^1-9]";
             DialogResult returnStatus = mDSChangePasswordDlg.ShowDialog();
+            mDSChangePasswordDlg.Dispose();
             if (returnStatus.Equals(DialogResult.OK))
             {
                 changedPassword = mDSChangePasswordDlg.NewPassword;
@@ -75,6 +77,7 @@ namespace EvteDor
             mDSEnterPasswordDlg.Label2Text = Resources.EnterPassword_Label2Text;
             mDSEnterPasswordDlg.passwordMaxLength = 10;
             mDSEnterPasswordDlg.ShowDialog();
+            mDSEnterPasswordDlg.Dispose();
             return (int)mDSEnterPasswordDlg.TransferStatus;
         }
 
@@ -89,6 +92,7 @@ namespace EvteDor
             mDSEnterPasswordDlg.Label2Text = Resources.EnterPassword_Label2Text;
             mDSEnterPasswordDlg.passwordMaxLength = 10;
             DialogResult returnStatus = mDSEnterPasswordDlg.ShowDialog();
+            mDSEnterPasswordDlg.Dispose();
             if (returnStatus.Equals(DialogResult.OK))
             {
                 return true;

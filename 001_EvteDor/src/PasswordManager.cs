@@ -29,6 +29,7 @@ namespace EvteDor
             mCreatePasswordDlg = new CreatePasswordDlg();
             mCreatePasswordDlg.isNumber = "[^1-6]"; 
             DialogResult returnStatus = mCreatePasswordDlg.ShowDialog();
+            mCreatePasswordDlg.Dispose();
             if (returnStatus.Equals(DialogResult.OK))
             {
                 password = mCreatePasswordDlg.NewPassword;
@@ -47,6 +48,7 @@ namespace EvteDor
             // Narrows the dialog's default rule of digits 1 to 9 down to digits 1 to 6.
             mChangePasswordDlg.isNumber = "[^1-6]";
             DialogResult returnStatus = mChangePasswordDlg.ShowDialog();
+            mChangePasswordDlg.Dispose();
             if (returnStatus.Equals(DialogResult.OK))
             {
                 changedPassword = mChangePasswordDlg.NewPassword;
@@ -65,6 +67,7 @@ namespace EvteDor
         {
             mEnterPasswordDlg = new EnterPasswordDlg(password);
             mEnterPasswordDlg.ShowDialog();
+            mEnterPasswordDlg.Dispose();
             return (int)mEnterPasswordDlg.TransferStatus;
         }
 
@@ -75,6 +78,7 @@ namespace EvteDor
         {
             mEnterPasswordDlg = new EnterPasswordDlg(password);
             DialogResult returnStatus = mEnterPasswordDlg.ShowDialog();
+            mEnterPasswordDlg.Dispose();
             if (returnStatus.Equals(DialogResult.OK))
             {
                 return true;
@@ -110,10 +114,11 @@ namespace EvteDor
             tb.MaxLength = 6;
             tb.Location = new Point(lbl.Location.X + lbl.Width, lbl.Location.Y);
             form.Controls.Add(tb);
-            // The dialog result is ignored, so the typed text is returned even if the window is
-            // closed without OK.
-            form.ShowDialog();
-            return tb.Text;
+            // Only text confirmed with OK is returned; a window closed without OK gives null.
+            DialogResult returnStatus = form.ShowDialog();
+            string password = returnStatus.Equals(DialogResult.OK) ? tb.Text : null;
+            form.Dispose();
+            return password;
         }
     }
     #endregion

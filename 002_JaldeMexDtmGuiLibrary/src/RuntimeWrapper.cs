@@ -329,6 +329,12 @@ namespace JaldeMex.DtmGuiLibrary
                     break;
                 }
             }
+            // A fill that stopped leaves no half-filled tables, so the next lookup fills them again.
+            if (result != null)
+            {
+                IdsPackedWithHandles = null;
+                ParameterHandleList = null;
+            }
             return result;
         }
 
@@ -387,7 +393,14 @@ namespace JaldeMex.DtmGuiLibrary
             if (!(bool)resultErr)
             {
                 // returns singe string
-                result = ParameterHandleList[parameterHandle].idStringDDXML;
+                if (IdLookupScout.ContainsKey(parameterHandle))
+                {
+                    result = ParameterHandleList[parameterHandle].idStringDDXML;
+                }
+                else
+                {
+                    resultErr = ParameterHandleUndefinedError(parameterHandle);
+                }
             }
             parameterDdxmlUniqueId = result;
             return resultErr;
@@ -488,7 +501,7 @@ namespace JaldeMex.DtmGuiLibrary
                             tagPARAM_STATUS status = (tagPARAM_STATUS)Convert.ToInt32(oaccess);
                             // Both inhibit bits set give "noAccess"; the combined flag must be
                             // tested first because it also contains each single bit. A status
-                            // with neither bit leaves access null without an error.
+                            // with neither bit gives "readWrite".
                             if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT)
                             {
                                 temp = "noAccess";
@@ -500,6 +513,10 @@ namespace JaldeMex.DtmGuiLibrary
                             else if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_READINHIBIT)
                             {
                                 temp = "write";
+                            }
+                            else
+                            {
+                                temp = "readWrite";
                             }
                         }
                     }
@@ -800,6 +817,10 @@ namespace JaldeMex.DtmGuiLibrary
                         if (result == string.Empty && SystemParameterForGuiEnabled)
                         {
                             result = MakeDatatypeOfInternalParameters(parameterHandle);
+                            if (result == null)
+                            {
+                                resultErr = new ErrorItem("No datatype could be built for parameterHandle(" + parameterHandle + ")");
+                            }
                         }
                     }
                     else
@@ -825,8 +846,9 @@ namespace JaldeMex.DtmGuiLibrary
 
         /// <summary>
         /// Builds and caches a simple TypeInformation element from the runtime type of the current
-        /// value. A result is cached only when both the value and the unique id could be read;
-        /// otherwise null is returned and the next call tries again.
+        /// value. A result is cached only when both the value and the unique id could be read and
+        /// the value is a byte, int or string; otherwise null is returned and the next call tries
+        /// again.
         /// </summary>
         private string MakeDatatypeOfInternalParameters(int parameterHandle)
         {
@@ -859,7 +881,7 @@ namespace JaldeMex.DtmGuiLibrary
                             }
                             else if (value is int)
                             {
-                                vt = "VT_UI4";
+                                vt = "VT_I4";
                                 iec = "DINT";
                                 bitLength = 32;
                             }
@@ -874,19 +896,22 @@ namespace JaldeMex.DtmGuiLibrary
                             }
                             else
                             {
-                                MessageBox.Show("2");
+                                // No simple type is known for this value: nothing is built or cached.
                                 vt = null;
                                 iec = null;
                                 bitLength = 0;
                             }
 
                             // 4. build typeInfo into cached lookup
-                            // the _Id suffix is for comunication with ddxml day because of using parameter names twice
-                            string format = "<TypeInformation><Simple name=\"{0}\" type=\"{1}\" iecType=\"{2}\" bitPosition=\"0\" bitLength=\"{3}\"/></TypeInformation>";
-                            // The parameter's unique id goes into the name attribute, which
-                            // already carries the "_Id" suffix form where the driver uses it.
-                            result = string.Format(format, UniqueId, vt, iec, bitLength);
-                            internalParameterLookup.Add(parameterHandle, result);
+                            if (vt != null)
+                            {
+                                // the _Id suffix is for comunication with ddxml day because of using parameter names twice
+                                string format = "<TypeInformation><Simple name=\"{0}\" type=\"{1}\" iecType=\"{2}\" bitPosition=\"0\" bitLength=\"{3}\"/></TypeInformation>";
+                                // The parameter's unique id goes into the name attribute, which
+                                // already carries the "_Id" suffix form where the driver uses it.
+                                result = string.Format(format, UniqueId, vt, iec, bitLength);
+                                internalParameterLookup.Add(parameterHandle, result);
+                            }
                         }
                     }
                 }
