@@ -20,7 +20,7 @@ namespace JaldeMex.DtmGuiLibrary
                                  ,IParameterMonitoring
                                  ,IRuntimeHelper
     {
-        private bool ___SystemParameterForGuiEnabled;
+        private bool _systemParameterForGuiEnabled;
 
         private DirectDesignInformation _directDesignInformation;
         
@@ -161,7 +161,7 @@ namespace JaldeMex.DtmGuiLibrary
                 {
                     // After a successful blocking read the value is taken from the driver's value
                     // cache, which the read has just refreshed.
-                    value = ParameterInfo.GetParameterAttribute((uint)parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskValueCache);
+                    value = ParameterInfo.GetParameterAttribute((uint)parameterHandle, tagPARAMINFO_MASK.eMaskValueCache);
                     if (value == null)
                     {
                         result = new ErrorItem("GetParameterAttribute(eMaskValueCache) failed");
@@ -243,8 +243,8 @@ namespace JaldeMex.DtmGuiLibrary
 
         public bool SystemParameterForGuiEnabled
         {
-            get { return ___SystemParameterForGuiEnabled; }
-            set { ___SystemParameterForGuiEnabled = value; }
+            get { return _systemParameterForGuiEnabled; }
+            set { _systemParameterForGuiEnabled = value; }
         }
 
         public int[] GetParameterHandleList()
@@ -309,7 +309,7 @@ namespace JaldeMex.DtmGuiLibrary
             {
                 int id = IdLookup[idx];
 
-                object oidString = ParameterInfo.GetParameterAttribute(id, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskUniqueId);
+                object oidString = ParameterInfo.GetParameterAttribute(id, tagPARAMINFO_MASK.eMaskUniqueId);
                 if (oidString != null)
                 {
                     if (oidString is string)
@@ -483,7 +483,7 @@ namespace JaldeMex.DtmGuiLibrary
             {
                 string temp = null;
 
-                object oaccess = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskAccess);
+                object oaccess = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskAccess);
                 if (oaccess != null)
                 {
                     uint u = (uint)oaccess;
@@ -495,7 +495,7 @@ namespace JaldeMex.DtmGuiLibrary
                     }
                     else
                     {
-                        oaccess = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskParameterStatus);
+                        oaccess = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskParameterStatus);
                         if (oaccess != null)
                         {
                             tagPARAM_STATUS status = (tagPARAM_STATUS)Convert.ToInt32(oaccess);
@@ -538,7 +538,7 @@ namespace JaldeMex.DtmGuiLibrary
             string result = null;
             ErrorItem resultErr = null;
 
-            object odescription = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskDescription);
+            object odescription = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskDescription);
             if (odescription != null)
             {
                 if (odescription is string)
@@ -565,7 +565,7 @@ namespace JaldeMex.DtmGuiLibrary
             string result = null;
             ErrorItem resultErr = null;
 
-            object olabel = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskLabel);
+            object olabel = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskLabel);
             if (olabel != null)
             {
                 if (olabel is string)
@@ -640,12 +640,12 @@ namespace JaldeMex.DtmGuiLibrary
 
                 case "unitScaling":
                     {
-                        object ounitSaling = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskProperties);
-                        if (ounitSaling != null)
+                        object ounitScaling = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskProperties);
+                        if (ounitScaling != null)
                         {
-                            if (ounitSaling is string)
+                            if (ounitScaling is string)
                             {
-                                string strProperty = (string)ounitSaling;
+                                string strProperty = (string)ounitScaling;
                                 // An empty property string, or XML without a matching UnitScaling
                                 // entry, ends as an NA-level item, not an error.
                                 if (strProperty.Length > 0)
@@ -677,7 +677,7 @@ namespace JaldeMex.DtmGuiLibrary
                             }
                             else
                             {
-                                error = new ErrorItem("Type mismatch: expected:System.String delivered: " + ounitSaling.GetType().ToString());
+                                error = new ErrorItem("Type mismatch: expected:System.String delivered: " + ounitScaling.GetType().ToString());
                             }
                         }
                         if (tempPropertyValue == null)
@@ -689,7 +689,7 @@ namespace JaldeMex.DtmGuiLibrary
 
                 case "unit":
                     {
-                        object ounit = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskUnit);
+                        object ounit = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskUnit);
                         if (ounit != null)
                         {
                             if (ounit is string)
@@ -710,10 +710,10 @@ namespace JaldeMex.DtmGuiLibrary
 
                 case "lowLimit":
                     {
-                        object ominValue = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskMinValue);
+                        object ominValue = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskMinValue);
                         if (ominValue != null)
                         {
-                            object omaxValue = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskMaxValue);
+                            object omaxValue = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskMaxValue);
                             if (omaxValue != null)
                             {
                                 // Limits are formatted with the DDXML culture so the comparisons
@@ -751,10 +751,10 @@ namespace JaldeMex.DtmGuiLibrary
                     {
                         // Mirror of lowLimit; both limits are read because the "no limit" tests
                         // need the pair.
-                        object omaxValue = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskMaxValue);
+                        object omaxValue = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskMaxValue);
                         if (omaxValue != null)
                         {
-                            object ominValue = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskMinValue);
+                            object ominValue = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskMinValue);
                             if (ominValue != null)
                             {
                                 string minValue = string.Format(GlobalData.DdxmlCulture, "{0}", ominValue);
@@ -805,7 +805,7 @@ namespace JaldeMex.DtmGuiLibrary
             // handle is reported as undefined without asking the driver.
             if (IdLookupScout.ContainsKey(parameterHandle))
             {
-                object odatatype = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskTypeInformation);
+                object odatatype = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskTypeInformation);
                 if (odatatype != null)
                 {
                     if (odatatype is string)
@@ -929,7 +929,7 @@ namespace JaldeMex.DtmGuiLibrary
 
             string vt = null;
             ErrorItem resultErr = null;
-            object opp = ParameterInfo.GetParameterAttribute(parameterHandle, (tagPARAMINFO_MASK)tagPARAMINFO_MASK.eMaskProperties);
+            object opp = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskProperties);
             if (opp != null)
             {
                 if (opp.GetType().ToString().Equals("System.String"))
@@ -973,7 +973,7 @@ namespace JaldeMex.DtmGuiLibrary
 
             // Singular and plural names are both accepted and always returned in plural form; a
             // missing or unknown varType is an error and varType stays null.
-            if (resultErr == default(ErrorItem))
+            if (resultErr == null)
             {
                 switch (vt){
                     case "configVar":
@@ -1229,11 +1229,11 @@ namespace JaldeMex.DtmGuiLibrary
                         if (isSimple)
                         {
                             DatatypeDescriptorSimple datatypeDescriptorSimple = new DatatypeDescriptorSimple(plainDatatype, null);
-                            // The value passed as BitPosition is the bit length divided by the
-                            // type's bit size, for example 64 / 16 = "4"; for a single element of
-                            // a 32-bit type it is "1".
-                            string BitPosition = (bitLength / datatypeDescriptorSimple.BitSize).ToString();
-                            datatypeDescriptor = new DatatypeDescriptorSimple(plainDatatype, BitPosition);
+                            // The size multiplier is the bit length divided by the type's bit
+                            // size, for example 64 / 16 = "4"; for a single element of a 32-bit
+                            // type it is "1".
+                            string sizeMultiplier = (bitLength / datatypeDescriptorSimple.BitSize).ToString();
+                            datatypeDescriptor = new DatatypeDescriptorSimple(plainDatatype, sizeMultiplier);
                         }
                     }
                 }
