@@ -1,6 +1,8 @@
 using System;
 using System.Text;
 
+using JaldeMex.DtmGuiLibrary.LiteralDtmGuiLibrary;
+
 namespace JaldeMex.DtmGuiLibrary
 {
     public abstract class DatatypeDescriptor
@@ -39,25 +41,25 @@ namespace JaldeMex.DtmGuiLibrary
 
             switch (st)
             {
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.INT: sizeOfSimpleType = 16; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.SINT: sizeOfSimpleType = 8; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.DINT: sizeOfSimpleType = 32; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.LINT: sizeOfSimpleType = 64; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.USINT: sizeOfSimpleType = 8; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.UINT: sizeOfSimpleType = 16; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.UDINT: sizeOfSimpleType = 32; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.ULINT: sizeOfSimpleType = 64; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.WORD: sizeOfSimpleType = 16; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.DWORD: sizeOfSimpleType = 32; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.LWORD: sizeOfSimpleType = 64; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.REAL: sizeOfSimpleType = 32; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.LREAL: sizeOfSimpleType = 64; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.BYTE: sizeOfSimpleType = 8; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.BOOL: sizeOfSimpleType = 1; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.CHAR: sizeOfSimpleType = 8; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.STRING: sizeOfSimpleType = 8; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.WSTRING: sizeOfSimpleType = 16; break;
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.BITSTRING: sizeOfSimpleType = 1; break;
+                case Literal.INT: sizeOfSimpleType = 16; break;
+                case Literal.SINT: sizeOfSimpleType = 8; break;
+                case Literal.DINT: sizeOfSimpleType = 32; break;
+                case Literal.LINT: sizeOfSimpleType = 64; break;
+                case Literal.USINT: sizeOfSimpleType = 8; break;
+                case Literal.UINT: sizeOfSimpleType = 16; break;
+                case Literal.UDINT: sizeOfSimpleType = 32; break;
+                case Literal.ULINT: sizeOfSimpleType = 64; break;
+                case Literal.WORD: sizeOfSimpleType = 16; break;
+                case Literal.DWORD: sizeOfSimpleType = 32; break;
+                case Literal.LWORD: sizeOfSimpleType = 64; break;
+                case Literal.REAL: sizeOfSimpleType = 32; break;
+                case Literal.LREAL: sizeOfSimpleType = 64; break;
+                case Literal.BYTE: sizeOfSimpleType = 8; break;
+                case Literal.BOOL: sizeOfSimpleType = 1; break;
+                case Literal.CHAR: sizeOfSimpleType = 8; break;
+                case Literal.STRING: sizeOfSimpleType = 8; break;
+                case Literal.WSTRING: sizeOfSimpleType = 16; break;
+                case Literal.BITSTRING: sizeOfSimpleType = 1; break;
             }
 
             return sizeOfSimpleType;
@@ -174,20 +176,20 @@ namespace JaldeMex.DtmGuiLibrary
             switch (this.datatypeID)
             {
                 // built-in datatypes, therefore no bitSize needs to be transferred
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.INT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.SINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.DINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.LINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.USINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.UINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.UDINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.ULINT:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.WORD:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.DWORD:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.LWORD:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.REAL:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.LREAL:
-                case DtmGuiLibrary.LiteralDtmGuiLibrary.Literal.BYTE:
+                case Literal.INT:
+                case Literal.SINT:
+                case Literal.DINT:
+                case Literal.LINT:
+                case Literal.USINT:
+                case Literal.UINT:
+                case Literal.UDINT:
+                case Literal.ULINT:
+                case Literal.WORD:
+                case Literal.DWORD:
+                case Literal.LWORD:
+                case Literal.REAL:
+                case Literal.LREAL:
+                case Literal.BYTE:
                     sb.Append(String.Format("<{0}{1}/>", this.datatypeID, NameStringForXml(name)));
                     break;
                 default:
@@ -300,7 +302,7 @@ namespace JaldeMex.DtmGuiLibrary
                 sb.Append(String.Format("<Value value=\"{0}\" label=\"{1}\" />", this._enumValues[i].ToString(), this._enumValueLabels[i]));
             }
 
-            sb.Append(String.Format("</Enum>"));
+            sb.Append("</Enum>");
 
             return this.BitSize;
         }
@@ -346,7 +348,7 @@ namespace JaldeMex.DtmGuiLibrary
                 dd.XmlDatatypeDescription(sb, this._varName[i]);
             }
 
-            sb.Append(String.Format("</Struct>"));
+            sb.Append("</Struct>");
 
             return this.BitSize;
         }
@@ -403,7 +405,7 @@ namespace JaldeMex.DtmGuiLibrary
 
         public override int XmlDatatypeDescription(StringBuilder sb, string name)
         {
-            sb.Append(String.Format("<Array />"));
+            sb.Append("<Array />");
             return this.BitSize;
         }
 
