@@ -7,6 +7,8 @@ using System.IO;
 using Jigfdt.Fdt100;
 using ISFDTTEMPLATE4Lib;
 
+using JaldeMex.DtmGuiLibrary.LiteralDtmGuiLibrary;
+
 namespace JaldeMex.DtmGuiLibrary
 {
     public class RuntimeWrapper: IRuntime
@@ -477,7 +479,7 @@ namespace JaldeMex.DtmGuiLibrary
             // asking the driver.
             if (m_dataSetIsLocked == false)
             {
-                access = "read";
+                access = Literal.AccessRead;
             }
             else
             {
@@ -491,7 +493,7 @@ namespace JaldeMex.DtmGuiLibrary
                     // parameter status bits below.
                     if (u == 0)
                     {
-                        temp = "noAccess";
+                        temp = Literal.AccessNoAccess;
                     }
                     else
                     {
@@ -504,19 +506,19 @@ namespace JaldeMex.DtmGuiLibrary
                             // with neither bit gives "readWrite".
                             if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT)
                             {
-                                temp = "noAccess";
+                                temp = Literal.AccessNoAccess;
                             }
                             else if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT)
                             {
-                                temp = "read";
+                                temp = Literal.AccessRead;
                             }
                             else if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_READINHIBIT)
                             {
-                                temp = "write";
+                                temp = Literal.AccessWrite;
                             }
                             else
                             {
-                                temp = "readWrite";
+                                temp = Literal.AccessReadWrite;
                             }
                         }
                     }
@@ -875,21 +877,21 @@ namespace JaldeMex.DtmGuiLibrary
                             // 3. check conditions
                             if (value is byte)
                             {
-                                vt = "VT_UI1";
-                                iec = "USINT";
+                                vt = Literal.LiteralVt_Ui1;
+                                iec = Literal.USINT;
                                 bitLength = 8;
                             }
                             else if (value is int)
                             {
-                                vt = "VT_I4";
-                                iec = "DINT";
+                                vt = Literal.LiteralVt_I4;
+                                iec = Literal.DINT;
                                 bitLength = 32;
                             }
                             else if (value is string)
                             {
                                 string s = (string)value;
-                                vt = "VT_BSTR";
-                                iec = "WSTRING";
+                                vt = Literal.LiteralVt_Bstr;
+                                iec = Literal.WSTRING;
                                 // Wide string length counts a terminator: "abc" gives 16 * (3 + 1)
                                 // = 64 bits.
                                 bitLength = 16 * (s.Length+1);
@@ -977,18 +979,18 @@ namespace JaldeMex.DtmGuiLibrary
             {
                 switch (vt){
                     case "configVar":
-                    case "configVars":
-                        varType = "configVars";
+                    case Literal.ConfigVars:
+                        varType = Literal.ConfigVars;
                         break;
 
                     case "inputVar":
-                    case "inputVars":
-                        varType = "inputVars";
+                    case Literal.InputVars:
+                        varType = Literal.InputVars;
                         break;
 
                     case "outputVar":
-                    case "outputVars":
-                        varType = "outputVars";
+                    case Literal.OutputVars:
+                        varType = Literal.OutputVars;
                         break;
                     default:
                         resultErr = new ErrorItem("Unexpected varType: " + vt);
@@ -1160,7 +1162,7 @@ namespace JaldeMex.DtmGuiLibrary
             try
             {
                 doc.LoadXml(datatypeXml);
-                xmlNode = doc.SelectSingleNode("/TypeInformation/Simple");
+                xmlNode = doc.SelectSingleNode(Literal.TypeInformationSimple);
 
                 if (xmlNode != null)
                 {
@@ -1168,12 +1170,12 @@ namespace JaldeMex.DtmGuiLibrary
                     // A Simple element without iecType or bitLength, or a non-numeric bitLength,
                     // throws an exception that is not caught here; only malformed XML becomes an
                     // ErrorItem.
-                    datatype = xmlNode.Attributes["iecType"].InnerText;
+                    datatype = xmlNode.Attributes[Literal.IecType].InnerText;
                     bitLength = Int32.Parse(xmlNode.Attributes["bitLength"].InnerText);
                 }
                 else
                 {
-                    xmlNode = doc.SelectSingleNode("/TypeInformation");
+                    xmlNode = doc.SelectSingleNode(Literal.TypeInformation);
                     // A document whose root is not TypeInformation leaves xmlNode null here.
                     XmlNodeList nodeList = xmlNode.ChildNodes;
 
@@ -1186,10 +1188,10 @@ namespace JaldeMex.DtmGuiLibrary
 
                         switch (temp)
                         {
-                            case "array":
-                            case "struct":
-                            case "enum":
-                            case "derived":
+                            case Literal.Array:
+                            case Literal.Struct:
+                            case Literal.Enum:
+                            case Literal.Derived:
                                 datatype = temp;
                                 break;
                             default:
