@@ -202,10 +202,10 @@ namespace EvteDor
             InitializeComponent();
             // An empty context menu replaces the default one, so the boxes offer no right-click
             // Paste.
-            ContextMenu ccdnotPaste = new ContextMenu();
-            txtOldPassword.ContextMenu = ccdnotPaste;
-            txtPassword.ContextMenu = ccdnotPaste;
-            txtConfirmPass.ContextMenu = ccdnotPaste;
+            ContextMenu noPasteMenu = new ContextMenu();
+            txtOldPassword.ContextMenu = noPasteMenu;
+            txtPassword.ContextMenu = noPasteMenu;
+            txtConfirmPass.ContextMenu = noPasteMenu;
             // Trailing zeros are dropped before comparison, so a stored "123400" is matched by
             // typing "1234".
             devicePassword = password.TrimEnd(new char[] { '0' });

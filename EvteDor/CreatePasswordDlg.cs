@@ -163,9 +163,9 @@ namespace EvteDor
         {
             InitializeComponent();
             // No right-click Paste, as in ChangePasswordDlg.
-            ContextMenu ccdnotPaste = new ContextMenu();
-            txtPassword.ContextMenu = ccdnotPaste;
-            txtConfirmPass.ContextMenu = ccdnotPaste;
+            ContextMenu noPasteMenu = new ContextMenu();
+            txtPassword.ContextMenu = noPasteMenu;
+            txtConfirmPass.ContextMenu = noPasteMenu;
         }
 
         /// <summary>
