@@ -9,10 +9,10 @@ namespace JaldeMex.DtmGuiLibrary
         public string idString;
         public string idStringDDXML;
 
-        public HandleWithID(int h, string i)
+        public HandleWithID(int handle, string idString)
         {
-            handle = h;
-            idString = i;
+            this.handle = handle;
+            this.idString = idString;
         }
     }
 }
