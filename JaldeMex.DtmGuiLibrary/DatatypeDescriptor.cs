@@ -35,11 +35,11 @@ namespace JaldeMex.DtmGuiLibrary
         /// Returns the width in bits of a simple IEC type name; unknown names, including null, give
         /// 0. STRING and WSTRING give the width of one character, 8 and 16.
         /// </summary>
-        public static int SizeOfSimpleType(string st)
+        public static int SizeOfSimpleType(string simpleType)
         {
             int sizeOfSimpleType = 0;
 
-            switch (st)
+            switch (simpleType)
             {
                 case Literal.INT: sizeOfSimpleType = 16; break;
                 case Literal.SINT: sizeOfSimpleType = 8; break;

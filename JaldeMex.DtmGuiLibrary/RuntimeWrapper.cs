@@ -251,14 +251,13 @@ namespace JaldeMex.DtmGuiLibrary
 
         public int[] GetParameterHandleList()
         {
-            uint count = (uint)ParameterInfo.GetParameterCount();
+            int count = ParameterInfo.GetParameterCount();
             // Rebuilt on every call, but IdLookupScout is kept and only added to, so it also
             // remembers handles from earlier lists.
             IdLookup = new int[count];
             for (int idx = 0; idx < count; idx++)
             {
-                uint paramId = (uint)ParameterInfo.GetParameterIdByIndex(idx);
-                IdLookup[idx] = (int)paramId;
+                IdLookup[idx] = ParameterInfo.GetParameterIdByIndex(idx);
                 if (IdLookupScout.ContainsKey(IdLookup[idx]))
                 {
                     if (IdLookupScout[IdLookup[idx]] != idx)
@@ -359,7 +358,7 @@ namespace JaldeMex.DtmGuiLibrary
             // relies on for a null result from the refill.
             if (!(bool)resultErr)
             {
-                // returns singe string
+                // returns single string
                 if (IdLookupScout.ContainsKey(parameterHandle))
                 {
                     result = ParameterHandleList[parameterHandle].idString;
@@ -394,7 +393,7 @@ namespace JaldeMex.DtmGuiLibrary
 
             if (!(bool)resultErr)
             {
-                // returns singe string
+                // returns single string
                 if (IdLookupScout.ContainsKey(parameterHandle))
                 {
                     result = ParameterHandleList[parameterHandle].idStringDDXML;
@@ -504,15 +503,15 @@ namespace JaldeMex.DtmGuiLibrary
                             // Both inhibit bits set give "noAccess"; the combined flag must be
                             // tested first because it also contains each single bit. A status
                             // with neither bit gives "readWrite".
-                            if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT)
+                            if ((status & tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT) == tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT_READINHIBIT)
                             {
                                 temp = Literal.AccessNoAccess;
                             }
-                            else if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT)
+                            else if ((status & tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT) == tagPARAM_STATUS.PARAM_STATUS_WRITEINHIBIT)
                             {
                                 temp = Literal.AccessRead;
                             }
-                            else if (((int)status & (int)tagPARAM_STATUS.PARAM_STATUS_READINHIBIT) == (int)tagPARAM_STATUS.PARAM_STATUS_READINHIBIT)
+                            else if ((status & tagPARAM_STATUS.PARAM_STATUS_READINHIBIT) == tagPARAM_STATUS.PARAM_STATUS_READINHIBIT)
                             {
                                 temp = Literal.AccessWrite;
                             }
@@ -866,8 +865,8 @@ namespace JaldeMex.DtmGuiLibrary
                     if (err == null)
                     {
                         // 2. retrieve UniqueId for name attribute
-                        string UniqueId;
-                        err = GetUniqueId(parameterHandle, out UniqueId);
+                        string uniqueId;
+                        err = GetUniqueId(parameterHandle, out uniqueId);
                         if (err == null)
                         {
                             string vt;
@@ -907,11 +906,11 @@ namespace JaldeMex.DtmGuiLibrary
                             // 4. build typeInfo into cached lookup
                             if (vt != null)
                             {
-                                // the _Id suffix is for comunication with ddxml day because of using parameter names twice
+                                // the _Id suffix is for communication with the DDXML, because parameter names are used twice
                                 string format = "<TypeInformation><Simple name=\"{0}\" type=\"{1}\" iecType=\"{2}\" bitPosition=\"0\" bitLength=\"{3}\"/></TypeInformation>";
                                 // The parameter's unique id goes into the name attribute, which
                                 // already carries the "_Id" suffix form where the driver uses it.
-                                result = string.Format(format, UniqueId, vt, iec, bitLength);
+                                result = string.Format(format, uniqueId, vt, iec, bitLength);
                                 internalParameterLookup.Add(parameterHandle, result);
                             }
                         }
@@ -934,7 +933,7 @@ namespace JaldeMex.DtmGuiLibrary
             object opp = ParameterInfo.GetParameterAttribute(parameterHandle, tagPARAMINFO_MASK.eMaskProperties);
             if (opp != null)
             {
-                if (opp.GetType().ToString().Equals("System.String"))
+                if (opp is string)
                 {
                     string ppstring = (string)opp;
                     XmlDocument xmlDoc = new XmlDocument();
@@ -1084,11 +1083,10 @@ namespace JaldeMex.DtmGuiLibrary
 
         public void ErrorOutput(ErrorItem error)
         {
-            int buttons = 0;
-            int icon = 0;
             // Only an OK button is ever offered. Levels other than Warning, Error and Information get no
             // icon.
-            buttons = (int)MessageBoxButtons.OK;
+            int buttons = (int)MessageBoxButtons.OK;
+            int icon = 0;
             switch (error.ErrorLevel)
             {
                 case ErrorItem.Level.Warning:
